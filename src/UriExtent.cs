@@ -18,9 +18,9 @@ public static class UriExtent
         bool keepQueryString,
         params string[] pathElements)
     {
-        // The base path is kept as LocalPath gives it, without re-escaping, while added segments
+        // The base path is kept as AbsolutePath gives it, still escaped, while added segments
         // are escaped.
-        List<string> escapedPathElements = [uri.LocalPath.Trim('/')];
+        List<string> escapedPathElements = [uri.AbsolutePath.Trim('/')];
         // A null array counts as empty, and blank segments are skipped.
         foreach (string pathElement in (pathElements??[]).Where(e=> !string.IsNullOrWhiteSpace(e))) {
             escapedPathElements.Add(System.Uri.EscapeDataString(pathElement.Trim('/')));
