@@ -27,18 +27,28 @@ public static class UriExtent
         }
         
         var path = string.Join("/", escapedPathElements.Where(p=> !string.IsNullOrWhiteSpace(p)));
-        Dictionary<string,string> allQueryParams = new Dictionary<string, string>(queryParams);
+        // Each key holds all its values, so that a repeated key stays separate parameters.
+        Dictionary<string, string?[]> allQueryParams = queryParams.ToDictionary(q => q.Key, q => new string?[] { q.Value });
         if (keepQueryString) {
             NameValueCollection? collection = HttpUtility.ParseQueryString(uri.Query);
             foreach (string key in collection.Keys) {
                 // TryAdd keeps the explicit parameter when a key also exists in the original
                 // query.
-                allQueryParams.TryAdd(key, collection[key]!);
+                if (key != null) {
+                    allQueryParams.TryAdd(key, collection.GetValues(key)!);
+                } else {
+                    // Bare names, with no '=', come under a null key; each is kept with no value.
+                    foreach (string name in collection.GetValues(key)!) {
+                        allQueryParams.TryAdd(name, [null]);
+                    }
+                }
             }
         }
 
         var query = "";
-        var keyValuePairs = allQueryParams.Select(q => $"{q.Key}={System.Uri.EscapeDataString(q.Value)}");
+        var keyValuePairs = allQueryParams.SelectMany(q => q.Value.Select(v => v == null
+            ? System.Uri.EscapeDataString(q.Key)
+            : $"{System.Uri.EscapeDataString(q.Key)}={System.Uri.EscapeDataString(v)}"));
         if (keyValuePairs.Any()) {
             query = "?" + string.Join("&", keyValuePairs);
         }
