@@ -46,9 +46,8 @@ public static class UriExtent
         }
 
         var query = "";
-        var keyValuePairs = allQueryParams.SelectMany(q => q.Value.Select(v => v == null
-            ? System.Uri.EscapeDataString(q.Key)
-            : $"{System.Uri.EscapeDataString(q.Key)}={System.Uri.EscapeDataString(v)}"));
+        var keyValuePairs = allQueryParams.SelectMany(q => q.Value.Select(v =>
+            System.Uri.EscapeDataString(q.Key) + (v == null ? "" : $"={System.Uri.EscapeDataString(v)}")));
         if (keyValuePairs.Any()) {
             query = "?" + string.Join("&", keyValuePairs);
         }

@@ -28,7 +28,8 @@ public class UriExtentTests
         Assert.Equal("http://h/a/b?y=2&x=1",
             new System.Uri("http://h/a/b?x=1").AddQueryParameters(query).AbsoluteUri);
         // A bare name and a repeated key stay as they were.
-        Assert.Equal("http://h/a?y=2&f&x=1&x=2", new System.Uri("http://h/a?f&x=1&x=2").AddQueryParameters(query).AbsoluteUri);
+        Assert.Equal("http://h/a?y=2&f&x=1&x=2",
+            new System.Uri("http://h/a?f&x=1&x=2").AddQueryParameters(query).AbsoluteUri);
     }
 
     [Fact]
