@@ -28,7 +28,8 @@ public static class UriExtent
         
         var path = string.Join("/", escapedPathElements.Where(p=> !string.IsNullOrWhiteSpace(p)));
         // Each key holds all its values, so that a repeated key stays separate parameters.
-        Dictionary<string, string?[]> allQueryParams = queryParams.ToDictionary(q => q.Key, q => new string?[] { q.Value });
+        Dictionary<string, string?[]> allQueryParams =
+            queryParams.ToDictionary(q => q.Key, q => new string?[] { q.Value });
         if (keepQueryString) {
             NameValueCollection? collection = HttpUtility.ParseQueryString(uri.Query);
             foreach (string key in collection.Keys) {
